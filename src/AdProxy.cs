@@ -1,11 +1,13 @@
 /*
- * Holds a static Instance set in Awake plus provider IDs, and routes Initialize, Is_AdReady and
- * AdShow by the Using string ("Unity", "Yomob" or "Viidle"). In the shown branches nothing is
- * initialized or shown, readiness and showing always report false, and only the Viidle branch of
- * AdShow prints a message.
+ * Holds a static Instance set in Awake plus provider IDs, and routes Initialize, Is_AdReady,
+ * AdShow and Is_AdShowing by the Using string ("Unity", "Yomob" or "Viidle"). The Unity branch
+ * initializes Unity Ads with UnityAppID and TestMod, and checks and shows the UnitySceneID
+ * placement, handing the result to AdM.AdCallBack. The Yomob and Viidle branches initialize and
+ * show nothing and report false, and only the Viidle branch of AdShow prints a message.
  */
 using UnityEngine;
 using UnityEngine.UI;
+using UnityEngine.Advertisements;
 
 public class AdProxy : MonoBehaviour
 {
@@ -38,6 +40,7 @@ public class AdProxy : MonoBehaviour
         switch(Using)
         {
             case "Unity":
+                Advertisement.Initialize(UnityAppID, TestMod);
                 break;
 
             case "Yomob":
@@ -49,14 +52,14 @@ public class AdProxy : MonoBehaviour
     }
         
     /// <summary>
-    /// Values of Using that match no case fall to default, so every input yields false.
+    /// Values of Using that match no case fall to default and yield false.
     /// </summary>
     public bool Is_AdReady()
     {
         switch(Using)
         {
             case "Unity":
-                return false;
+                return Advertisement.IsReady(UnitySceneID);
 
             case "Yomob":
                 return false;
@@ -74,6 +77,7 @@ public class AdProxy : MonoBehaviour
         switch(Using)
         {
             case "Unity":
+                Advertisement.Show(UnitySceneID, new ShowOptions { resultCallback = AdM.AdCallBack });
                 break;
 
             case "Yomob":
@@ -88,7 +92,7 @@ public class AdProxy : MonoBehaviour
 
     public bool Is_AdShowing()
     {
-        return false;
+        return Using == "Unity" && Advertisement.isShowing;
     }
 
 }

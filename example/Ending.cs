@@ -1,0 +1,9 @@
+// Scene 2, the ending.
+using UnityEngine;
+
+public static partial class Scenes
+{
+    static void Ending()
+    {
+    }
+}
