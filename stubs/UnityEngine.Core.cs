@@ -565,10 +565,20 @@ namespace UnityEngine
         static IEnumerable<Component> Running()
             => Live().Where(g => g.activeInHierarchy).SelectMany(g => g.m_Components.ToArray()).ToList();
 
+        // Start comes before a behaviour's first update, also for one enabled during this frame.
         static void Message(string name)
         {
             foreach (var c in Running())
-                if (c.m_Live && !c.m_Destroyed && c is MonoBehaviour mb) Call(mb, name, null, false);
+                if (c.m_Live && !c.m_Destroyed && c is MonoBehaviour mb)
+                {
+                    if (!c.m_Started)
+                    {
+                        c.m_Started = true;
+                        Call(mb, "Start", null, true);
+                        if (!c.m_Live || c.m_Destroyed) continue;
+                    }
+                    if (name != "Start") Call(mb, name, null, false);
+                }
         }
 
         internal static void Frame(float dt)
@@ -580,12 +590,7 @@ namespace UnityEngine
             Time.unscaledTime += dt;
             Input.BeginFrame();
 
-            foreach (var c in Running())
-                if (c.m_Live && !c.m_Started && !c.m_Destroyed && c is MonoBehaviour mb)
-                {
-                    c.m_Started = true;
-                    Call(mb, "Start", null, true);
-                }
+            Message("Start");
 
             s_FixedTime += Time.m_DeltaTime;
             for (int steps = 0; Time.fixedDeltaTime > 0 && s_FixedTime >= Time.fixedDeltaTime - 1e-6f && steps < 50; steps++)

@@ -98,12 +98,22 @@ namespace UnityEngine
         public static Vector2 gravity = new Vector2(0, -9.81f);
         // Shapes closer than this still touch, so a body resting on the ground stays in contact.
         const float Touch = 0.01f;
+        static readonly HashSet<(int, int)> s_Ignored = new HashSet<(int, int)>();
         static HashSet<(Collider2D, Collider2D)> s_Triggers = new HashSet<(Collider2D, Collider2D)>();
         static HashSet<(Collider2D, Collider2D)> s_Collisions = new HashSet<(Collider2D, Collider2D)>();
 
         static List<Collider2D> Colliders()
             => Engine.Live().Where(g => g.activeInHierarchy).SelectMany(g => g.m_Components.OfType<Collider2D>())
                 .Where(c => c.enabled && !c.m_Destroyed).ToList();
+
+        // The layer collision matrix of the project's settings; triggers still meet.
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            var pair = (Math.Min(layer1, layer2), Math.Max(layer1, layer2));
+            if (ignore) s_Ignored.Add(pair); else s_Ignored.Remove(pair);
+        }
+        public static bool GetIgnoreLayerCollision(int layer1, int layer2)
+            => s_Ignored.Contains((Math.Min(layer1, layer2), Math.Max(layer1, layer2)));
 
         public static Collider2D OverlapPoint(Vector2 point, int layerMask) => OverlapArea(point, point, layerMask);
         public static Collider2D OverlapArea(Vector2 pointA, Vector2 pointB, int layerMask)
@@ -135,16 +145,18 @@ namespace UnityEngine
                 rb.transform.position += (Vector3)(rb.velocity * dt);
 
             var cols = Colliders();
+            var boxes = cols.Select(c => c.Box()).ToList();
+            var bodiesOf = cols.Select(c => c.attachedRigidbody).ToList();
             var triggers = new HashSet<(Collider2D, Collider2D)>();
             var collisions = new List<(Collider2D A, Collider2D B, Vector2 NormalToA)>();
             for (int i = 0; i < cols.Count; i++)
                 for (int j = i + 1; j < cols.Count; j++)
                 {
                     Collider2D a = cols[i], b = cols[j];
-                    Rigidbody2D ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+                    Rigidbody2D ra = bodiesOf[i], rb = bodiesOf[j];
                     if (ra == null && rb == null || ra == rb) continue;
-                    var (amin, amax) = a.Box();
-                    var (bmin, bmax) = b.Box();
+                    var (amin, amax) = boxes[i];
+                    var (bmin, bmax) = boxes[j];
                     float ox = Math.Min(amax.x, bmax.x) - Math.Max(amin.x, bmin.x);
                     float oy = Math.Min(amax.y, bmax.y) - Math.Max(amin.y, bmin.y);
                     if (a.isTrigger || b.isTrigger)
@@ -152,7 +164,7 @@ namespace UnityEngine
                         if (ox > 0 && oy > 0) triggers.Add((a, b));
                         continue;
                     }
-                    if (ox < -Touch || oy < -Touch) continue;
+                    if (ox < -Touch || oy < -Touch || GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer)) continue;
                     bool aMoves = ra != null && ra.Dynamic, bMoves = rb != null && rb.Dynamic;
                     if (!aMoves && !bMoves) continue;
                     Vector2 n = ox < oy
