@@ -90,6 +90,7 @@ public class Enermy_HurtDodge : EnermyExtend {
 					Player_Skill.SkillPow ++;
 					ComponentGetter.HayUI.Skill_Refresh();
 				}
+				Player_Status.Kill ++;
 				if(Level_Manager.Selled_Item[9])
 				{
 					Player_Status.KillHeal ++;

@@ -176,7 +176,7 @@ public class Gem_Bouncing : MonoBehaviour
 				{
 					Prev_V.y = 8;
 				}
-				if(Prev_V.y > - 3)
+				else if(Prev_V.y > - 3)
 				{
 					Prev_V.y = 3;
 				}
