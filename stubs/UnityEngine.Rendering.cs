@@ -49,7 +49,8 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1;
+        [SerializeField] float m_Volume = 1;
+        public float volume { get => m_Volume; set => m_Volume = Mathf.Clamp01(value); }
         public bool loop;
         [NonSerialized] public float time;
         [NonSerialized] bool m_Playing;
