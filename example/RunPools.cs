@@ -108,35 +108,6 @@ public static partial class Scenes
         shadow.AddComponent<Player_Shadow>().COLOR = new Color(0.5f, 0.8f, 1, 0.6f);
         Pool("PlayerShadow", shadow);
 
-        // Each light puts the next one 8 units on along the level (down, right, up).
-        var sun = Make("SunLight");
-        var sl = sun.AddComponent<Level_SunLight>();
-        sl.Son_Transform = Make("Light", sun).transform;
-        sl.Spawn_Point = new[] { At(sun, "Next_Down", 0, -8), At(sun, "Next_Right", 8, 0), At(sun, "Next_Up", 0, 8) };
-        sl.Far = 10;
-        Pool("SunLight", sun);
-
-        // The enemy spawner: turned with the level, it puts the next spawner 12 units on and up to
-        // three enemies from the level's table (at most one of its strong ones) about itself. Each
-        // table needs a kind that is not strong and each TheStrongS a kind, or Draw loops forever.
-        var spawner = Make("Spawn_Enermy");
-        var se = spawner.AddComponent<Spawn_Enermy>();
-        se.Enermy_Point = new[] { At(spawner, "Enermy_Point_0", -2, -2), At(spawner, "Enermy_Point_1", 2, -4), At(spawner, "Enermy_Point_2", 0, -6) };
-        se.Spawn_Point = At(spawner, "Spawn_Point", 0, -12);
-        se.Far = 10;
-        se.Enermy_Dachi_Name = EnermyNames;
-        se.LevelEnermy_1 = new[] { 11, 11, 13, 4, 5, 0, 9 };
-        se.TheStrongS_1 = new[] { 9 };
-        se.LevelEnermy_2 = new[] { 11, 13, 3, 6, 12, 0, 8, 2 };
-        se.TheStrongS_2 = new[] { 2, 8 };
-        se.LevelEnermy_3 = new[] { 1, 3, 6, 12, 4, 5, 7, 10, 14 };
-        se.TheStrongS_3 = new[] { 7, 10, 14 };
-        se.LevelEnermy_4 = new[] { 0, 1, 3, 6, 12, 2, 7, 8, 10, 14 };
-        se.TheStrongS_4 = new[] { 2, 7, 8, 10, 14 };
-        se.LevelEnermy_10 = new[] { 0, 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13, 14 };
-        se.TheStrongS_10 = new[] { 2, 7, 8, 9, 10, 14 };
-        Pool("Enermy", spawner);
-
         // The enemies: a body tagged "Enermy" (the spin hitbox stops its Rigidbody2D), contact
         // damage, and the kind's script, whose Cropse_NO is its pool's number. Forces are added
         // each frame times deltaTime, so a Speed of 300 is about 6 units/s².
