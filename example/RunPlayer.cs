@@ -163,7 +163,7 @@ public static partial class Scenes
         a.AddState("Skill_End", "", 0.2f, "Fall").With(new PlayerSM_Skill { Is_End = true });
 
         a.AddTransition(null, "Ded", "Ded");
-        a.AddTransition(null, "Hurt", "Hurt");
+        a.AddTransition(null, "Hurt", x => x.CurrentState == "Ded" ? null : "Hurt"); // the dead stay dead
         a.AddTransition(null, "SkillTrigger", x => "Skill" + x.GetInteger("Skill"));
         foreach (var s in new[] { "ShopIdle", "Idle", "Run", "Jump", "Fall" })
         {

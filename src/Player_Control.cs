@@ -390,7 +390,7 @@ public class Player_Control : MonoBehaviour {
             var minus = Player_Status.Player_HP - Player_Status.Player_HP_Max;
             Player_Status.Player_HP = Player_Status.Player_HP_Max;
             Player_Status.Player_HPBonus += minus;
-            if (Player_Status.Player_HPBonus >= 4) {
+            while (Player_Status.Player_HPBonus >= 4) {
                 var fuck = Player_Status.Player_HPBonus - 4;
                 Player_Status.Player_HP += 1;
                 Player_Status.Player_HP_Max += 1;
