@@ -32,10 +32,11 @@ public static partial class Scenes
     }
 
     // The level's first pieces, one of each chain the pools go on with, made in the scene with the
-    // shaft's top at top (the segment there, the others a little down, as a turn puts them).
+    // shaft's top at top (the segment there, the others a free fall down, which outlasts the
+    // shelter music's fade-out before LevelStarter plays the run's music).
     static void LevelFirst(Vector3 top)
     {
-        var pieces = new[] { (LevelSegment(), 0f), (LevelPlatforms(), -5f), (LevelRuins(), -5f), (LevelEnermies(), -5f), (LevelLight(), -10f) };
+        var pieces = new[] { (LevelSegment(), 0f), (LevelPlatforms(), -22f), (LevelRuins(), -22f), (LevelEnermies(), -22f), (LevelLight(), -27f) };
         foreach (var (g, y) in pieces)
             g.transform.position = top + new Vector3(0, y, 0);
     }

@@ -198,7 +198,7 @@ public static partial class Scenes
 
         // Falling through this starts the run and removes the shelter.
         var starterObject = Make("LevelStarter");
-        starterObject.transform.position = top + new Vector3(0, -3.5f, 0);
+        starterObject.transform.position = top + new Vector3(0, -19, 0);
         Box(starterObject, 7, 1, true);
         var starter = starterObject.AddComponent<LevelStarter>();
         var startAnime = Canvas.transform.Find("StartANIME");
