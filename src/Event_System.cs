@@ -226,7 +226,7 @@ public class Event_System : MonoBehaviour
 						ANIME_Sprite[Shop_Int - 1].sprite = null;
 						Player_Status.Gem_Have -= ItemPrice;
 						ItemPrice_Times = ItemPrice_Times > 1 ? ItemPrice_Times + 1 : ItemPrice_Times + 0.8f;
-						ItemPrice = Mathf.CeilToInt( ( int.Parse( doc.SelectSingleNode("root").SelectSingleNode("Item_Price").InnerText ) + (  (Level_Manager.Level - 1) * 100) ) * ItemPrice_Times);
+						ItemPrice = Mathf.CeilToInt( ( int.Parse( doc.SelectSingleNode("root").SelectSingleNode("Item_Price").InnerText ) + (Level_Manager.Level == 10 ? 500 : (Level_Manager.Level - 1) * 100) ) * ItemPrice_Times);
 						ComponentGetter.HayUI.GemKoRe_Refresh();
 						Des_Text.text = doc.SelectSingleNode("root").SelectSingleNode("SoldOut").InnerText;
 						Shop_Trigger.SetTrigger("Buy");

@@ -367,6 +367,7 @@ public class Spawn_Wall : MonoBehaviour
         if (EndlessModeManager.Is_EndlessMode)
         {
             EndlessModeManager.EndlessMode_EnermyBuff += EndlessModeManager.EndlessMode_EnermyBuff > 12 ? 0 : 2;
+            EndlessModeManager.EndlessMode_Level++;
         }
     }
 
