@@ -19,6 +19,7 @@ public class Enermy_HurtDodge : EnermyExtend {
 	bool DontRunInOnEnableFirst;
 	void Start () {
 		My_Transform = transform;
+		Draw();
 	}
 	void Update () {
 		Face();

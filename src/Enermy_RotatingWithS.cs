@@ -6,7 +6,7 @@ public class Enermy_RotatingWithS : EnermyExtend {
 	public bool DontRunOnFirstTime;
 	void Start () {
 		My_Transform = transform;
-		My_Transform.rotation = Quaternion.Euler(new Vector3(0,0,Random.value * 360));
+		Draw();
 	}
 	void Update () {
 		Rotate();

@@ -421,7 +421,7 @@ namespace UnityEngine
         internal static readonly List<(MonoBehaviour Owner, string Method, float At)> Invokes = new List<(MonoBehaviour, string, float)>();
         internal static readonly List<(Object Obj, float At)> Destroys = new List<(Object, float)>();
         internal static int Loading;
-        static float s_FixedTime;
+        internal static float s_FixedTime;
         static readonly Dictionary<(Type, string), MethodInfo[]> s_Methods = new Dictionary<(Type, string), MethodInfo[]>();
 
         internal static IEnumerable<GameObject> Live() => Objects.Where(g => g.InScene).ToList();

@@ -61,6 +61,9 @@ namespace UnityEngine
             Engine.Coroutines.Clear();
             Engine.Invokes.Clear();
             Engine.Destroys.Clear();
+            Engine.s_FixedTime = 0;
+            Physics2D.s_Triggers.Clear();
+            Physics2D.s_Collisions.Clear();
             Errors.Clear();
             Time.timeScale = 1;
             Time.fixedDeltaTime = 0.02f;

@@ -99,8 +99,8 @@ namespace UnityEngine
         // Shapes closer than this still touch, so a body resting on the ground stays in contact.
         const float Touch = 0.01f;
         static readonly HashSet<(int, int)> s_Ignored = new HashSet<(int, int)>();
-        static HashSet<(Collider2D, Collider2D)> s_Triggers = new HashSet<(Collider2D, Collider2D)>();
-        static HashSet<(Collider2D, Collider2D)> s_Collisions = new HashSet<(Collider2D, Collider2D)>();
+        internal static HashSet<(Collider2D, Collider2D)> s_Triggers = new HashSet<(Collider2D, Collider2D)>();
+        internal static HashSet<(Collider2D, Collider2D)> s_Collisions = new HashSet<(Collider2D, Collider2D)>();
 
         static List<Collider2D> Colliders()
             => Engine.Live().Where(g => g.activeInHierarchy).SelectMany(g => g.m_Components.OfType<Collider2D>())
