@@ -15,16 +15,12 @@ namespace UnityEngine.Advertisements
     public static class Advertisement
     {
         static bool s_Ready;
-        public static bool isInitialized => s_Ready;
         public static bool isShowing { get; private set; }
 
-        public static void Initialize(string gameId) => Initialize(gameId, false);
         public static void Initialize(string gameId, bool testMode) { s_Ready = true; }
         public static bool IsReady() => s_Ready && !isShowing;
         public static bool IsReady(string placementId) => IsReady();
 
-        public static void Show() => Show(null, null);
-        public static void Show(ShowOptions showOptions) => Show(null, showOptions);
         public static void Show(string placementId, ShowOptions showOptions)
         {
             if (!IsReady())

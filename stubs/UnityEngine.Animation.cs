@@ -46,11 +46,7 @@ namespace UnityEngine
     public struct AnimatorStateInfo
     {
         internal AnimatorState m_State;
-        internal float m_Time;
-        public bool IsName(string name) => m_State?.Name == name;
         public bool IsTag(string tag) => (m_State?.Tag ?? "") == tag;
-        public float length => m_State?.Length ?? 0;
-        public float normalizedTime => m_State == null || m_State.Length <= 0 ? 0 : m_Time / m_State.Length;
     }
 
     public class Animator : Behaviour
@@ -88,7 +84,6 @@ namespace UnityEngine
         }
 
         public void SetTrigger(string name) => m_Triggers.Add(name);
-        public void ResetTrigger(string name) => m_Triggers.Remove(name);
         public void SetBool(string name, bool value) => m_Values[name] = value ? 1 : 0;
         public bool GetBool(string name) => m_Values.TryGetValue(name, out var v) && v != 0;
         public void SetInteger(string name, int value) => m_Values[name] = value;
@@ -96,7 +91,7 @@ namespace UnityEngine
         public void SetFloat(string name, float value) => m_Values[name] = value;
         public float GetFloat(string name) => m_Values.TryGetValue(name, out var v) ? v : 0;
 
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { m_State = m_Current, m_Time = m_Time };
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { m_State = m_Current };
 
         void Enter(AnimatorState s, float time)
         {

@@ -168,9 +168,6 @@ namespace UnityEngine
             }
             return null;
         }
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-        public static GameObject FindGameObjectWithTag(string tag)
-            => Engine.Live().FirstOrDefault(g => g.activeInHierarchy && g.tag == tag);
     }
 
     public class Component : Object
@@ -228,14 +225,11 @@ namespace UnityEngine
         public void StopCoroutine(string methodName) => Engine.StopCoroutines(c => c.Owner == this && c.MethodName == methodName);
         public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(c => c.Owner == this && c.Routine == routine);
         public void StopCoroutine(Coroutine routine) => Engine.StopCoroutines(c => c == routine);
-        public void StopAllCoroutines() => Engine.StopCoroutines(c => c.Owner == this);
 
         public void Invoke(string methodName, float time) => Engine.Invokes.Add((this, methodName, Time.time + time));
-        public void CancelInvoke(string methodName) => Engine.Invokes.RemoveAll(i => i.Owner == this && i.Method == methodName);
-        public bool IsInvoking(string methodName) => Engine.Invokes.Any(i => i.Owner == this && i.Method == methodName);
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform m_Parent;
         internal readonly List<Transform> m_Children = new List<Transform>();
@@ -296,7 +290,6 @@ namespace UnityEngine
         public Transform root => m_Parent == null ? this : m_Parent.root;
         public int childCount => m_Children.Count;
         public Transform GetChild(int index) => m_Children[index];
-        public IEnumerator GetEnumerator() => m_Children.ToList().GetEnumerator();
 
         public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
@@ -344,14 +337,11 @@ namespace UnityEngine
         public static int frameCount { get; internal set; }
         public static float deltaTime => m_InFixedStep ? fixedDeltaTime : m_DeltaTime;
         public static float unscaledDeltaTime => m_UnscaledDeltaTime;
-        public static float realtimeSinceStartup => unscaledTime;
     }
 
     public static class Debug
     {
         public static void Log(object message) => Host.Print(message?.ToString() ?? "Null");
-        public static void LogWarning(object message) => Log(message);
-        public static void LogError(object message) => Log(message);
     }
 
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
@@ -383,22 +373,11 @@ namespace UnityEngine
         internal float m_Seconds;
         public WaitForSeconds(float seconds) { m_Seconds = seconds; }
     }
-    public sealed class WaitForSecondsRealtime : YieldInstruction
-    {
-        internal float m_Seconds;
-        public WaitForSecondsRealtime(float seconds) { m_Seconds = seconds; }
-    }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
     public sealed class WaitUntil : YieldInstruction
     {
         internal Func<bool> m_Predicate;
         public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
-    }
-    public sealed class WaitWhile : YieldInstruction
-    {
-        internal Func<bool> m_Predicate;
-        public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
     }
 
     public sealed class Coroutine : YieldInstruction
@@ -529,7 +508,6 @@ namespace UnityEngine
             if (!more) { c.Done = true; return; }
             c.Waiting = c.Routine.Current;
             if (c.Waiting is WaitForSeconds w) c.ResumeAt = Time.time + w.m_Seconds;
-            else if (c.Waiting is WaitForSecondsRealtime r) c.ResumeAt = Time.unscaledTime + r.m_Seconds;
             else if (c.Waiting is IEnumerator nested) c.Waiting = StartCoroutine(c.Owner, nested, null);
         }
 
@@ -538,11 +516,8 @@ namespace UnityEngine
             switch (c.Waiting)
             {
                 case WaitForSeconds _: return Time.time >= c.ResumeAt;
-                case WaitForSecondsRealtime _: return Time.unscaledTime >= c.ResumeAt;
                 case WaitUntil u: return u.m_Predicate();
-                case WaitWhile w: return !w.m_Predicate();
                 case WaitForEndOfFrame _: return false;
-                case WaitForFixedUpdate _: return false;
                 case Coroutine inner: return inner.Done;
                 case AsyncOperation op: return op.isDone;
                 default: return c.StepFrame < Time.frameCount;
@@ -599,7 +574,6 @@ namespace UnityEngine
                 Time.m_InFixedStep = true;
                 Message("FixedUpdate");
                 Physics2D.Step(Time.fixedDeltaTime);
-                RunCoroutines(c => c.Waiting is WaitForFixedUpdate);
                 Time.m_InFixedStep = false;
             }
             if (s_FixedTime > Time.fixedDeltaTime) s_FixedTime = 0;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum KeyCode { None, Space, LeftArrow, RightArrow, UpArrow, DownArrow, F12, Mouse0 }
+    public enum KeyCode { None, Space, LeftArrow, RightArrow, F12 }
 
     public static class Input
     {
@@ -26,10 +26,8 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) => Down(key.ToString());
         public static bool GetKeyUp(KeyCode key) => Up(key.ToString());
         public static bool GetMouseButton(int button) => Held("Mouse" + button);
-        public static bool GetMouseButtonDown(int button) => Down("Mouse" + button);
 
         public static float GetAxisRaw(string axisName)
-            => axisName == "Horizontal" ? (GetKey(KeyCode.RightArrow) ? 1 : 0) - (GetKey(KeyCode.LeftArrow) ? 1 : 0)
-             : axisName == "Vertical" ? (GetKey(KeyCode.UpArrow) ? 1 : 0) - (GetKey(KeyCode.DownArrow) ? 1 : 0) : 0;
+            => axisName == "Horizontal" ? (GetKey(KeyCode.RightArrow) ? 1 : 0) - (GetKey(KeyCode.LeftArrow) ? 1 : 0) : 0;
     }
 }

@@ -8,7 +8,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode2D { Force, Impulse }
     [Flags]
     public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezePosition = 3, FreezeRotation = 4, FreezeAll = 7 }
 
@@ -22,12 +21,7 @@ namespace UnityEngine
         public RigidbodyConstraints2D constraints;
         [NonSerialized] internal Vector2 m_Force;
 
-        public void AddForce(Vector2 force) => AddForce(force, ForceMode2D.Force);
-        public void AddForce(Vector2 force, ForceMode2D mode)
-        {
-            if (mode == ForceMode2D.Impulse) velocity += force / mass;
-            else m_Force += force;
-        }
+        public void AddForce(Vector2 force) => m_Force += force;
         public void AddTorque(float torque) => angularVelocity += torque / mass;
 
         internal bool Dynamic => !isKinematic;

@@ -38,13 +38,9 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public float orthographicSize = 5;
         public float fieldOfView = 60;
     }
-    public class Light : Behaviour
-    {
-        public float intensity = 1;
-    }
+    public class Light : Behaviour { }
 
     public class AudioSource : Behaviour
     {
@@ -89,7 +85,6 @@ namespace UnityEngine
         }
 
         public void SetPixel(int x, int y, Color c) => m_Pixels[y * width + x] = c;
-        public Color GetPixel(int x, int y) => m_Pixels[y * width + x];
 
         // The screen is blank (opaque black) here, so reading it fills the area with black.
         public void ReadPixels(Rect source, int destX, int destY)
