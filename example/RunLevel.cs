@@ -41,16 +41,9 @@ public static partial class Scenes
             g.transform.position = top + new Vector3(0, y, 0);
     }
 
-    static GameObject LevelAt(string name, GameObject parent, float x, float y, bool active = true)
-    {
-        var g = Make(name, parent, active);
-        g.transform.localPosition = new Vector3(x, y, 0);
-        return g;
-    }
-
     static BoxCollider2D LevelBox(string name, GameObject parent, float x, float y, float w, float h, int layer, bool trigger = false)
     {
-        var g = LevelAt(name, parent, x, y);
+        var g = At(name, parent, x, y);
         g.layer = layer;
         var box = g.AddComponent<BoxCollider2D>();
         box.size = new Vector2(w, h);
@@ -69,7 +62,7 @@ public static partial class Scenes
 
     static SpriteRenderer LevelArt(string name, GameObject parent, float x, float y, bool shown = true)
     {
-        var sr = LevelAt(name, parent, x, y).AddComponent<SpriteRenderer>();
+        var sr = At(name, parent, x, y).AddComponent<SpriteRenderer>();
         sr.sprite = new Sprite();
         sr.enabled = shown;
         return sr;
@@ -99,7 +92,7 @@ public static partial class Scenes
     static Spawn_Wall LevelWall(GameObject g, float x, float y, bool turn)
     {
         var w = g.AddComponent<Spawn_Wall>();
-        w.Spawn_Point = LevelAt("Spawn_Point", g, x, y).transform;
+        w.Spawn_Point = At("Spawn_Point", g, x, y).transform;
         w.Is_Turn = turn;
         w.WhatIsThis = g.name;
         w.Far = LevelFar;
@@ -155,7 +148,7 @@ public static partial class Scenes
         else
         {
             var ls = g.AddComponent<Level_Spawn>();
-            ls.Spawn_Point = Enumerable.Range(0, 3).Select(i => LevelAt("Level_Spawn_" + i, g, w, k == 1 ? -w - 3 - 3 * i : -1 + 2.5f * i)).ToArray();
+            ls.Spawn_Point = Enumerable.Range(0, 3).Select(i => At("Level_Spawn_" + i, g, w, k == 1 ? -w - 3 - 3 * i : -1 + 2.5f * i)).ToArray();
             for (int i = 0; i < 9; i++)
                 if (i != 4) ls.Spawn_Object[i] = LevelSpawned(i);
         }
@@ -176,7 +169,7 @@ public static partial class Scenes
     // Sits on its ledge; hit, it flies up and falls, and heals the player who catches it.
     static void LevelChicken(GameObject ledge)
     {
-        var g = LevelAt("OilChicken", ledge, 0, 0.55f);
+        var g = At("OilChicken", ledge, 0, 0.55f);
         g.tag = "Enermy";
         g.AddComponent<BoxCollider2D>().size = new Vector2(0.6f, 0.6f);
         var oc = g.AddComponent<OilChicken>();
@@ -194,13 +187,13 @@ public static partial class Scenes
     static void LevelShelter(GameObject root, bool fire, Vector2 door, bool porch, Vector2 room)
     {
         if (porch) LevelPlank("Porch", root, door.x + 0.7f, door.y - 0.2f, 2, false);
-        var outside = LevelAt("Spawn_Out", root, door.x + 1.8f, door.y + 1);
-        var r = LevelAt("Room", root, room.x, room.y);
+        var outside = At("Spawn_Out", root, door.x + 1.8f, door.y + 1);
+        var r = At("Room", root, room.x, room.y);
         LevelBox("Floor", r, 0, -0.5f, 16, 1, 8);
         LevelBox("Ceiling", r, 0, 6.5f, 16, 1, 8);
         LevelBox("Wall_L", r, -7.5f, 3, 1, 8, 9);
         LevelBox("Wall_R", r, 7.5f, 3, 1, 8, 9);
-        var cameraObject = LevelAt("Shelter_Camera", r, 0, 3, false);
+        var cameraObject = At("Shelter_Camera", r, 0, 3, false);
         cameraObject.transform.localPosition = new Vector3(0, 3, -10);
         cameraObject.AddComponent<Camera>();
         var sc = cameraObject.AddComponent<Shelter_Camera>();
@@ -222,7 +215,7 @@ public static partial class Scenes
             d.Jump = !enter;
             d.Jump_Force = 6;
         }
-        Door("Enter", root, door.x, door.y, true, LevelAt("Spawn_In", r, -4.5f, 1).transform);
+        Door("Enter", root, door.x, door.y, true, At("Spawn_In", r, -4.5f, 1).transform);
         Door("Exit", r, -6.6f, 0, false, outside.transform);
         // About the door and the room the level's music fades, and comes back once the player is
         // away; the room is inside it, so going in and out does not count as leaving.
@@ -234,7 +227,7 @@ public static partial class Scenes
     // The room's station: the shop or the campfire with the story.
     static Event_System LevelEvent(GameObject room, bool fire)
     {
-        var g = LevelAt("Event", room, 2, 1.5f, false);
+        var g = At("Event", room, 2, 1.5f, false);
         var box = g.AddComponent<BoxCollider2D>();
         box.size = new Vector2(2, 3);
         box.isTrigger = true;
@@ -243,11 +236,11 @@ public static partial class Scenes
         es.Collider4Player = new[] { LevelBox("Hold_L", g, -1.3f, 0, 0.4f, 3, 9), LevelBox("Hold_R", g, 1.3f, 0, 0.4f, 3, 9) };
         foreach (var c in es.Collider4Player) c.enabled = false;
         es.SR = LevelArt("SignBoard", g, 0, 2.5f, false);
-        var sign = LevelAt("Shelter_Sign", g, 0, 2.5f);
+        var sign = At("Shelter_Sign", g, 0, 2.5f);
         es.Text = sign.AddComponent<MeshRenderer>();
         es.Text.enabled = false;
         es.Object_Text = sign.AddComponent<TextMesh>();
-        var des = LevelAt("Shop_Des", g, 0, 3.5f);
+        var des = At("Shop_Des", g, 0, 3.5f);
         es.Des_Text = des.AddComponent<TextMesh>();
         es.TextS = new[] { es.Object_Text, es.Des_Text };
         es.MeshS = new[] { es.Text, des.AddComponent<MeshRenderer>() };
@@ -255,12 +248,12 @@ public static partial class Scenes
         es.Buroka_Fire = LevelArt("Buroka_Fire", es.Event_Object[0], -0.8f, 0, false);
         es.DsSword = LevelArt("DsSword", es.Event_Object[0], 0.8f, 0, false);
         es.Buroka_Shop = LevelArt("Buroka_Shop", es.Event_Object[1], 0.8f, 0, false);
-        var shop = LevelAt("Shop", g, 0, 4.5f);
+        var shop = At("Shop", g, 0, 4.5f);
         es.Shop_ANIME = shop.AddComponent<Animator>();
         es.Shop_Trigger = Make("Shop_Buy", shop).AddComponent<Animator>();
         es.ANIME_Sprite = Enumerable.Range(0, 3).Select(i => LevelArt("Shop_Item_" + i, shop, i - 1, 0)).ToArray();
-        es.SelectIcon = LevelAt("SelectIcon", shop, 0, -1).transform;
-        es.SelectPointS = Enumerable.Range(0, 4).Select(i => LevelAt("SelectPoint_" + i, shop, i - 1.5f, -1).transform).ToArray();
+        es.SelectIcon = At("SelectIcon", shop, 0, -1).transform;
+        es.SelectPointS = Enumerable.Range(0, 4).Select(i => At("SelectPoint_" + i, shop, i - 1.5f, -1).transform).ToArray();
 
         // The story: chapter c's pages, Next through them; at a chapter's last page (tagged END)
         // Event_System says Continue into the next chapter if the story has got that far, or Next
@@ -296,8 +289,8 @@ public static partial class Scenes
     {
         var g = Make("Platforms");
         var sp = g.AddComponent<Spawn_Platform>();
-        sp.Spawn_Point = LevelAt("Spawn_Point", g, 0, -7).transform;
-        sp.Spawn_Point_U = LevelAt("Spawn_Point_U", g, 0, 7).transform;
+        sp.Spawn_Point = At("Spawn_Point", g, 0, -7).transform;
+        sp.Spawn_Point_U = At("Spawn_Point_U", g, 0, 7).transform;
         sp.Far = LevelFar;
         float[] widths = { 2, 2.4f, 2.8f, 1.5f, 2, 2.5f, 1.5f, 2, 3 };
         sp.Platform_Dachi = widths.Select((w, i) => LevelPlank("Platform_" + i, g, 0, 0, w, true, false)).ToArray();
@@ -321,7 +314,7 @@ public static partial class Scenes
     {
         var g = Make("Platforms_R");
         var sp = g.AddComponent<Spawn_Platform_R>();
-        sp.Spawn_Point = LevelAt("Spawn_Point", g, 8, 0).transform;
+        sp.Spawn_Point = At("Spawn_Point", g, 8, 0).transform;
         sp.Far = LevelFar;
         float[] widths = { 2, 3, 4, 2, 3, 1.5f, 2, 2.5f, 3, 2 };
         sp.Platform_Dachi = widths.Select((w, i) => LevelPlank("Platform_" + i, g, 0, 0, w, true, false)).ToArray();
@@ -335,8 +328,8 @@ public static partial class Scenes
     {
         var g = Make("Ruins");
         var sr = g.AddComponent<Spawn_Ruins>();
-        sr.Spawn_Point = LevelAt("Spawn_Point", g, 0, -LevelL).transform;
-        sr.Spawn_Point_U = LevelAt("Spawn_Point_U", g, 0, LevelL).transform;
+        sr.Spawn_Point = At("Spawn_Point", g, 0, -LevelL).transform;
+        sr.Spawn_Point_U = At("Spawn_Point_U", g, 0, LevelL).transform;
         sr.Far = LevelFar;
         sr.Platform_Dachi = Enumerable.Range(0, 9).Select(i => LevelPlank("Ruin_" + i, g, 0, 0, 1.2f + 0.1f * (i % 4), true, false)).ToArray();
         LevelChicken(sr.Platform_Dachi[8]);
@@ -349,7 +342,7 @@ public static partial class Scenes
     {
         var g = Make("Ruins_R");
         var sr = g.AddComponent<Spawn_Ruins_R>();
-        sr.Spawn_Point = LevelAt("Spawn_Point", g, LevelL, 0).transform;
+        sr.Spawn_Point = At("Spawn_Point", g, LevelL, 0).transform;
         sr.Far = LevelFar;
         sr.Platform_Dachi = Enumerable.Range(0, 9).Select(i =>
         {
@@ -367,8 +360,8 @@ public static partial class Scenes
     {
         var g = Make("Enermies");
         var se = g.AddComponent<Spawn_Enermy>();
-        se.Spawn_Point = LevelAt("Spawn_Point", g, 0, -12).transform;
-        se.Enermy_Point = new[] { (-2, -3), (2, -6), (0, -9) }.Select((p, i) => LevelAt("Enermy_Point_" + i, g, p.Item1, p.Item2).transform).ToArray();
+        se.Spawn_Point = At("Spawn_Point", g, 0, -12).transform;
+        se.Enermy_Point = new[] { (-2, -3), (2, -6), (0, -9) }.Select((p, i) => At("Enermy_Point_" + i, g, p.Item1, p.Item2).transform).ToArray();
         se.Far = LevelFar;
         se.Enermy_Dachi_Name = EnermyNames;
         se.LevelEnermy_1 = new[] { 11, 11, 13, 3, 5, 12 };
@@ -392,7 +385,7 @@ public static partial class Scenes
         sl.Son_Transform = LevelArt("Light", g, 0, 0).transform;
         sl.Spawn_Point = new[]
         {
-            LevelAt("Next_Down", g, 0, -LevelL).transform, LevelAt("Next_Right", g, LevelL, 0).transform, LevelAt("Next_Up", g, 0, LevelL).transform
+            At("Next_Down", g, 0, -LevelL).transform, At("Next_Right", g, LevelL, 0).transform, At("Next_Up", g, 0, LevelL).transform
         };
         sl.Far = LevelFar;
         return g;
@@ -456,7 +449,7 @@ public static partial class Scenes
         boss.Cannon_Transform = new Transform[3];
         for (int i = 0; i < 3; i++)
         {
-            var c = LevelAt("Cannon_" + i, g, (i - 1) * 2.5f, -2);
+            var c = At("Cannon_" + i, g, (i - 1) * 2.5f, -2);
             c.transform.localRotation = Quaternion.Euler(0, 0, 180 + (i - 1) * 20); // shots go along up
             boss.Cannon_Transform[i] = c.transform;
             boss.Cannon[i] = c.AddComponent<Animator>();
@@ -530,9 +523,9 @@ public static partial class Scenes
         tc.My_Collider.offset = new Vector2(0, 1.5f);
         tc.My_Collider.isTrigger = true;
         tc.HP = 10;
-        tc.Pointing_Light = LevelAt("Pointing_Light", t, 0, 3);
+        tc.Pointing_Light = At("Pointing_Light", t, 0, 3);
         tc.Pointing_Light.AddComponent<Light>();
-        tc.DmgBall = LevelAt("DmgBall", t, 0, 3);
+        tc.DmgBall = At("DmgBall", t, 0, 3);
         var ball = tc.DmgBall.AddComponent<CircleCollider2D>();
         ball.isTrigger = true;
         ball.radius = 0.5f;
@@ -541,7 +534,7 @@ public static partial class Scenes
         db.Scale_Times = 1;
         db.KBV = new Vector2(6, 6);
         tc.Cropses = new[] { LevelCropse(0), LevelCropse(1) };
-        tc.Cropse_Position = Enumerable.Range(0, 3).Select(i => LevelAt("Cropse_Position_" + i, t, 0, 0.5f + i).transform).ToArray();
+        tc.Cropse_Position = Enumerable.Range(0, 3).Select(i => At("Cropse_Position_" + i, t, 0, 0.5f + i).transform).ToArray();
         tc.SE_BossStep = Blank<AudioClip>(2);
         var ta = t.AddComponent<Animator>();
         ta.AddState("Appear", "", 1, "Idle").Event(0, "PlaySE_Start");

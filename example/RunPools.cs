@@ -10,13 +10,6 @@ public static partial class Scenes
     {
         void Pool(string name, GameObject template)
             => Make("SwimmingPool_" + name).AddComponent<ObjectPool>().Object = Host.Template(template);
-        Transform At(GameObject parent, string name, float x, float y)
-        {
-            var t = Make(name, parent).transform;
-            t.localPosition = new Vector3(x, y, 0);
-            return t;
-        }
-
         // Effects go back to their pool by the Bye event at the end of their one clip.
         void Effect(string name, float length)
         {
@@ -94,7 +87,7 @@ public static partial class Scenes
         chAnime.AddState("Stream", "", 0.5f).Event(0.45f, "BYE");
         var chHit = ch.AddComponent<Player_Rotating_Hitbox>();
         chHit.ANIME = chAnime;
-        chHit.Slash_Transform = new[] { At(ch, "Slash_0", 0, 0), At(ch, "Slash_1", 0, 0), At(ch, "Slash_2", 0, 0) };
+        chHit.Slash_Transform = new[] { At("Slash_0", ch, 0, 0).transform, At("Slash_1", ch, 0, 0).transform, At("Slash_2", ch, 0, 0).transform };
         chHit.Is_CropseHit = true;
         chHit.Damage = 1;
         chHit.Attack_CD_Full = 0.1f;
@@ -149,7 +142,7 @@ public static partial class Scenes
         attackMoveX.Speed = 1;
         attackMoveX.Shoot_Speed = 4;
         attackMoveX.Shoot_CD_Full = 2;
-        attackMoveX.Shoot_Point = At(attackMoveX.gameObject, "Shoot_Point", 0, 0.5f);
+        attackMoveX.Shoot_Point = At("Shoot_Point", attackMoveX.gameObject, 0, 0.5f).transform;
         attackMoveX.SE_Shoot = new AudioClip();
         attackMoveX.RIGID = Body(attackMoveX);
 
@@ -212,10 +205,10 @@ public static partial class Scenes
         simple.RIGID = Body(simple);
 
         var standShoot = Enermy<Enermy_StandShoot>(12, 2, 6, 1);
-        standShoot.Shoot_Point = At(standShoot.gameObject, "Shoot_Point", -0.5f, 0.1f);
+        standShoot.Shoot_Point = At("Shoot_Point", standShoot.gameObject, -0.5f, 0.1f).transform;
         standShoot.Shoot_Speed = 4;
         standShoot.Shoot_CD_Full = 2;
-        standShoot.Ground_Checker = new[] { At(standShoot.gameObject, "Ground_Checker_L", -0.3f, -0.45f), At(standShoot.gameObject, "Ground_Checker_R", 0.3f, -0.55f) };
+        standShoot.Ground_Checker = new[] { At("Ground_Checker_L", standShoot.gameObject, -0.3f, -0.45f).transform, At("Ground_Checker_R", standShoot.gameObject, 0.3f, -0.55f).transform };
         standShoot.SE_Shoot = new AudioClip();
         standShoot.ANIME = Anime(standShoot);
         standShoot.ANIME.AddState("Idle");
@@ -226,7 +219,7 @@ public static partial class Scenes
         var walk = Enermy<Enermy_Walk>(13, 1, 4, 1);
         walk.Speed = 90;
         walk.Turn_CD_Full = 0.5f;
-        walk.Ground_Checker = new[] { At(walk.gameObject, "Ground_Checker_0", 0.1f, -0.5f), At(walk.gameObject, "Ground_Checker_1", 0.5f, -0.5f) };
+        walk.Ground_Checker = new[] { At("Ground_Checker_0", walk.gameObject, 0.1f, -0.5f).transform, At("Ground_Checker_1", walk.gameObject, 0.5f, -0.5f).transform };
         walk.RIGID = Body(walk);
 
         var walkChase = Enermy<Enermy_WalkChase>(14, 3, 12, 1);

@@ -10,31 +10,12 @@ public static partial class Scenes
 {
     static void RunShelter()
     {
-        GameObject At(string name, GameObject parent, float x, float y, bool active = true)
-        {
-            var g = Make(name, parent, active);
-            g.transform.localPosition = new Vector3(x, y, 0);
-            return g;
-        }
         BoxCollider2D Box(GameObject g, float w, float h, bool trigger)
         {
             var box = g.AddComponent<BoxCollider2D>();
             box.size = new Vector2(w, h);
             box.isTrigger = trigger;
             return box;
-        }
-        BoxCollider2D Solid(string name, GameObject parent, float x, float y, float w, float h, int layer)
-        {
-            var g = At(name, parent, x, y);
-            g.layer = layer;
-            return Box(g, w, h, false);
-        }
-        SpriteRenderer Art(string name, GameObject parent, float x, float y, bool shown = true)
-        {
-            var sr = At(name, parent, x, y).AddComponent<SpriteRenderer>();
-            sr.sprite = new Sprite();
-            sr.enabled = shown;
-            return sr;
         }
         TextMesh Label(string name, GameObject parent, float x, float y, bool shown = true)
         {
@@ -48,7 +29,7 @@ public static partial class Scenes
         // The walls that keep the player at a station while its panel is open.
         BoxCollider2D[] Hold(GameObject station)
         {
-            var walls = new[] { Solid("Hold_L", station, -1.3f, 1, 0.4f, 4, 9), Solid("Hold_R", station, 1.3f, 1, 0.4f, 4, 9) };
+            var walls = new[] { LevelBox("Hold_L", station, -1.3f, 1, 0.4f, 4, 9), LevelBox("Hold_R", station, 1.3f, 1, 0.4f, 4, 9) };
             foreach (var w in walls) w.enabled = false;
             return walls;
         }
@@ -62,10 +43,10 @@ public static partial class Scenes
 
         var shelter = Make("Start_Shelter");
         shelter.transform.position = new Vector3(-14, 27, 0);
-        Solid("Floor", shelter, -2.75f, -1.5f, 24.5f, 1, 8);
-        Solid("Ceiling", shelter, -2.75f, 6.5f, 24.5f, 1, 8);
-        Solid("Wall_L", shelter, -14.5f, 2.5f, 1, 9, 9);
-        Solid("Wall_R", shelter, 9, 2.5f, 1, 9, 9);
+        LevelBox("Floor", shelter, -2.75f, -1.5f, 24.5f, 1, 8);
+        LevelBox("Ceiling", shelter, -2.75f, 6.5f, 24.5f, 1, 8);
+        LevelBox("Wall_L", shelter, -14.5f, 2.5f, 1, 9, 9);
+        LevelBox("Wall_R", shelter, 9, 2.5f, 1, 9, 9);
 
         // The shelter camera follows the player along the room; Shelter_Camera starts disabled
         // and ShelterCamera_Open turns it on. Ad_Manager's camera animator is on it too.
@@ -83,23 +64,23 @@ public static partial class Scenes
         var cameraAnime = cameraObject.AddComponent<Animator>();
 
         var events = At("Event", shelter, 0, 0);
-        var ruins = Art("Endless_Ruins", events, -12.5f, 0.5f);
+        var ruins = LevelArt("Endless_Ruins", events, -12.5f, 0.5f);
 
         // The skill station.
         var skillObject = Station("SkillKaban", events, -6);
         var skill = skillObject.AddComponent<SkillKaban>();
         skill.ANIME = skillObject.AddComponent<Animator>();
-        skill.SR = Art("Skill_SignBoard", skillObject, 0, 2.5f, false);
-        skill.SR_CartonBox = Art("CartonBox", skillObject, 0.6f, -1, false);
+        skill.SR = LevelArt("Skill_SignBoard", skillObject, 0, 2.5f, false);
+        skill.SR_CartonBox = LevelArt("CartonBox", skillObject, 0.6f, -1, false);
         skill.Text_text = Label("Skill_Sign", skillObject, 0, 2.5f, false);
         skill.Text = skill.Text_text.GetComponent<MeshRenderer>();
         skill.Collider4Player = Hold(skillObject);
         var skillPanel = At("SkillPanel", skillObject, 0, 4);
-        skill.Skill_Sprite = Art("Skill_Sprite", skillPanel, 0, 0.5f);
+        skill.Skill_Sprite = LevelArt("Skill_Sprite", skillPanel, 0, 0.5f);
         skill.Text_Title = Label("Skill_Title", skillPanel, 0, 2);
         skill.Skill_Namae = Label("Skill_Namae", skillPanel, 0, 1.4f);
         skill.Skill_Des = Label("Skill_Des", skillPanel, 0, -0.5f);
-        skill.SkillTrigger_Sprite = Art("SkillTrigger", skillPanel, 0, 0.5f);
+        skill.SkillTrigger_Sprite = LevelArt("SkillTrigger", skillPanel, 0, 0.5f);
         skill.SkillTrigger_ANIME = skill.SkillTrigger_Sprite.gameObject.AddComponent<Animator>();
         skill.Skill_LockColor = new Color(0.3f, 0.3f, 0.3f, 1);
         // One entry per skill (Player_Skill.Skill_SpriteS, the six a0..a5 of Skill.xml).
@@ -114,7 +95,7 @@ public static partial class Scenes
         var bagObject = Station("Kaban_Chan", events, -3);
         var bag = bagObject.AddComponent<Kaban_Chan>();
         bag.ANIME = bagObject.AddComponent<Animator>();
-        bag.SR = Art("Bag_SignBoard", bagObject, 0, 2.5f, false);
+        bag.SR = LevelArt("Bag_SignBoard", bagObject, 0, 2.5f, false);
         bag.Text_Bag = Label("Bag_Sign", bagObject, 0, 2.5f, false);
         bag.Text = bag.Text_Bag.GetComponent<MeshRenderer>();
         bag.Collider4Player = Hold(bagObject);
@@ -138,7 +119,7 @@ public static partial class Scenes
         ad.ANIME_Gate = ad.Gate.AddComponent<Animator>();
         ad.Ruins = ruins.gameObject;
         ad.ANIME_Camrea = cameraAnime;
-        ad.SR = Art("Gate_SignBoard", adObject, 0, 2.5f, false);
+        ad.SR = LevelArt("Gate_SignBoard", adObject, 0, 2.5f, false);
         ad.Text_text = Label("Gate_Sign", adObject, 0, 2.5f, false);
         ad.Text = ad.Text_text.GetComponent<MeshRenderer>();
         ad.Collider4Player = Hold(adObject);
@@ -146,8 +127,8 @@ public static partial class Scenes
         ad.ANIME_Reward = At("Gate_Reward", adPanel, 0, 1).AddComponent<Animator>();
         ad.Text_Have = Label("Gate_Keys", adPanel, 1.5f, 2);
         ad.Text_Des = Label("Gate_Des", adPanel, 0, -0.5f);
-        ad.AdPatten_Sprite = Art("AdPatten_Sprite", adPanel, 0, 0.5f);
-        ad.AdPatten_SpriteLight = Art("AdPatten_SpriteLight", adPanel, 0, 0.5f);
+        ad.AdPatten_Sprite = LevelArt("AdPatten_Sprite", adPanel, 0, 0.5f);
+        ad.AdPatten_SpriteLight = LevelArt("AdPatten_SpriteLight", adPanel, 0, 0.5f);
         ad.AdPatten_SpriteLightTransform = ad.AdPatten_SpriteLight.transform;
         ad.ANIME_AdSpriteTrigger = ad.AdPatten_SpriteLight.gameObject.AddComponent<Animator>();
         ad.AdPatten_PointLightTransform = At("AdPatten_PointLight", adPanel, 0, 0.5f).transform;
@@ -177,7 +158,7 @@ public static partial class Scenes
         var endless = endlessObject.AddComponent<EndlessModeManager>();
         endless.Ruins = ruins.gameObject;
         endless.ANIME = endlessObject.AddComponent<Animator>();
-        endless.SR = Art("Endless_SignBoard", endlessObject, 0, 2.5f, false);
+        endless.SR = LevelArt("Endless_SignBoard", endlessObject, 0, 2.5f, false);
         endless.Text_T = Label("Endless_Sign", endlessObject, 0, 2.5f, false);
         endless.Text_MR = endless.Text_T.GetComponent<MeshRenderer>();
         // The player's skill thunder flashes when the mode turns on; presses wait while it plays.

@@ -26,6 +26,14 @@ public static partial class Scenes
         return g;
     }
 
+    // An object placed at (x, y) under its parent.
+    static GameObject At(string name, GameObject parent, float x, float y, bool active = true)
+    {
+        var g = Make(name, parent, active);
+        g.transform.localPosition = new Vector3(x, y, 0);
+        return g;
+    }
+
     static T[] Blank<T>(int count) where T : UnityEngine.Object, new()
     {
         var a = new T[count];
