@@ -498,13 +498,19 @@ public static partial class Scenes
         a.AddState("Die");
         a.AddTransition(null, x => x.GetBool("Ded"), "Die");
         a.AddTransition("Chase", "Hurt", "Hurt");
-        // By AttackLocation: 0 and 1 reach high and low, 2 close.
+        // By AttackLocation: 0 reaches low and 1 high ahead past the close reach, 2 close. From its
+        // attack event to the clip's end its strike's hitbox is on.
         for (int i = 0; i < 3; i++)
         {
             int k = i;
-            a.AddState("Attack_" + i, "", 1.5f, "Chase").Event(0, "AttackLocation_Reset").Event(0, "PlaySE_Charge")
-                .Event(0.8f, "PlaySE_Attack").Event(0.9f, "Shock");
+            a.AddState("Attack_" + i, "", 0.8f, "Attack_" + i + "_Strike").Event(0, "AttackLocation_Reset").Event(0, "PlaySE_Charge");
+            a.AddState("Attack_" + i + "_Strike", "", 0.7f, "Chase").Event(0, "PlaySE_Attack").Event(0.1f, "Shock")
+                .With(new OnWhilePlaying { Path = "Strike_" + i });
             a.AddTransition("Chase", x => x.GetInteger("AttackLocation") == k, "Attack_" + i);
+            var strike = i < 2 ? LevelBox("Strike_" + i, g, 6.75f, (i == 0 ? -1 : 1) * LevelW / 2, 6, LevelW, 0, true)
+                : LevelBox("Strike_2", g, 2, 0, 3.5f, 2 * LevelW, 0, true);
+            strike.enabled = false;
+            strike.gameObject.AddComponent<Boss_Blade>().KnockBack_Force = new Vector2(12, 4);
         }
         bh.Action_Time_Full = 2;
         bh.Speed_Move = 4;

@@ -1,6 +1,6 @@
 // Scene 1's managers and HUD: level, sound, fonts, shop, tool box, pause screen, HUD layouts, the
-// start/restart animator, the score screen and the on-screen buttons. The sound, font, shop,
-// start-animator and score-screen parts are shared with the ending (Ending.cs).
+// start/restart animator, the score screen, the test helpers and the on-screen buttons. The sound,
+// font, shop, start-animator and score-screen parts are shared with the ending (Ending.cs).
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -9,6 +9,10 @@ public static partial class Scenes
     static void RunManagers()
     {
         var managers = SoundFontShop();
+        // The music source plays the shelter's music on awake.
+        var sound = managers.GetComponent<SoundManger>();
+        sound.AudioSource_BGM.clip = sound.BgmDachi[0];
+        sound.AudioSource_BGM.Play();
         var level = managers.AddComponent<Level_Manager>();
         level.Sell_HowMuch = 13;
         level.Selled_4Test = new bool[13];
@@ -74,6 +78,8 @@ public static partial class Scenes
         ui.ScreenLight = Make("ScreenLight", Canvas).AddComponent<Animator>();
         ui.TextS = new[] { ui.Hint, ui.Hint_RFR };
 
+        // The test helpers: a sprite tinted red, and the on-screen buttons that follow the keys.
+        LevelArt("Test", null, 0, 0).gameObject.AddComponent<Test>().M = new Material();
         var buttons = Canvas.AddComponent<PlayerContorl_4Test>();
         buttons.ANIME_Left = Make("Button_Left", rotate.UI_Button[0].gameObject).AddComponent<Animator>();
         buttons.ANIME_Right = Make("Button_Right", rotate.UI_Button[0].gameObject).AddComponent<Animator>();
@@ -93,6 +99,7 @@ public static partial class Scenes
         pause.SE_Pause = new AudioClip();
         Make("BGM_Volume", pause.Patten_Pause).AddComponent<Slider>().onValueChanged.AddListener(pause.BGM_VolumeChange);
         Make("Pause", Canvas).AddComponent<Button>().onClick.AddListener(pause.Pause);
+        Make("Snapshot", Canvas).AddComponent<Button>().onClick.AddListener(snapshot.TakeShot);
     }
 
     // Sound, fonts and the shop's sprites and sounds, which both the run and the ending use.

@@ -6,12 +6,15 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-    // What the spin clips' curves do: the spin hitbox is on only while they play.
+    // What a clip's curve does: the collider at Path under the animator's object (as a clip binds
+    // it, so a clone's own) is on only while the state plays: the spin hitbox, the gate's block and
+    // the horizontal boss's strikes.
     sealed class OnWhilePlaying : StateMachineBehaviour
     {
-        public Behaviour Target;
-        void OnStateEnter(Animator animator, AnimatorStateInfo info) => Target.enabled = true;
-        void OnStateExit(Animator animator, AnimatorStateInfo info) => Target.enabled = false;
+        public string Path;
+        Collider2D Target(Animator animator) => animator.transform.Find(Path).GetComponent<Collider2D>();
+        void OnStateEnter(Animator animator, AnimatorStateInfo info) => Target(animator).enabled = true;
+        void OnStateExit(Animator animator, AnimatorStateInfo info) => Target(animator).enabled = false;
     }
 
     static void RunPlayer()
@@ -138,9 +141,9 @@ public static partial class Scenes
         a.AddState("Jump");
         a.AddState("Fall").Event(0, "JumpDust_Check");
         a.AddState("Rotating", "", 0.3f, "Fall").Event(0, "PlaySE_Rotating")
-            .With(new PlayerSM_Rotating(), new OnWhilePlaying { Target = pc.Rotating_Hitbox });
+            .With(new PlayerSM_Rotating(), new OnWhilePlaying { Path = "Rotating_Hitbox" });
         a.AddState("Big_Rotating", "", 0.5f, "Fall").Event(0, "PlaySE_Rotating")
-            .With(new PlayerSM_Rotating(), new OnWhilePlaying { Target = pc.Rotating_Hitbox });
+            .With(new PlayerSM_Rotating(), new OnWhilePlaying { Path = "Rotating_Hitbox" });
         a.AddState("Hurt", "", 0.4f, "Fall").Event(0, "PlaySE_Hurt").With(new PlayerSM_Hurt());
         a.AddState("Rest").With(new PlayerSM_Rest());
         a.AddState("Ded").Event(0.1f, "GemBooooow"); // in slowed time: about 2.5 s

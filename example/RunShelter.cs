@@ -117,6 +117,11 @@ public static partial class Scenes
         ad.Gate = At("Gate", events, -10.6f, 1.5f);
         ad.Gate.AddComponent<SpriteRenderer>().sprite = new Sprite();
         ad.ANIME_Gate = ad.Gate.AddComponent<Animator>();
+        // Solid from the floor to the ceiling while closed; its open clip, UnBlock, takes that away.
+        LevelBox("Block", ad.Gate, 0, 1, 1, 7, 9);
+        ad.ANIME_Gate.AddState("Closed").With(new OnWhilePlaying { Path = "Block" });
+        ad.ANIME_Gate.AddState("UnBlock");
+        ad.ANIME_Gate.AddTransition("Closed", "UnBlock", "UnBlock");
         ad.Ruins = ruins.gameObject;
         ad.ANIME_Camrea = cameraAnime;
         ad.SR = LevelArt("Gate_SignBoard", adObject, 0, 2.5f, false);

@@ -202,10 +202,11 @@ public class FightTests
     {
         Fresh(1);
         var player = Player_Control.PlayerTransform;
-        // Spread over the start shelter (x -28 to -5.5, y 26 to 33) about the resting player.
+        // Spread over the start shelter right of the closed key gate (x -24 to -5.5, y 26 to 33)
+        // about the resting player.
         var at = new (float x, float y)[]
         {
-            (-24, 31), (-20, 32), (-8, 29), (-23, 27.5f), (-26, 29), (-6.5f, 32), (-18, 30), (-22, 28.5f),
+            (-24, 31), (-20, 32), (-8, 29), (-23, 27.5f), (-23.5f, 29), (-6.5f, 32), (-18, 30), (-22, 28.5f),
             (-16, 28), (-12, 31), (-16, 31.5f), (-7, 31), (-11, 26.5f), (-7.5f, 26.5f), (-17, 26.5f)
         };
         var enemies = at.Select((p, i) => Spawn(i, new Vector3(p.x, p.y, 0)).transform).ToArray();

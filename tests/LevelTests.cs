@@ -288,6 +288,8 @@ public class LevelTests
         }
         Hold(3, () => boss.ANIME.CurrentState == "Attack_2");
         Assert.Equal("Attack_2", boss.ANIME.CurrentState);
+        Hold(3, () => Player_Status.Player_HP < 99);
+        Assert.Equal(("Attack_2_Strike", 98), (boss.ANIME.CurrentState, Player_Status.Player_HP));
         Hold(15, () => All<Tantaccal>().Any());
         var tentacle = All<Tantaccal>().Single();
         Assert.InRange(tentacle.transform.position.x - boss.transform.position.x, 6.2f, 11.6f);

@@ -178,6 +178,7 @@ public class PlayerTests
         Play.Scene(1);
         var sound = SoundManger.Instance;
         var bgm = sound.AudioSource_BGM;
+        Assert.Equal((sound.BgmDachi[0], true), (bgm.clip, bgm.isPlaying)); // the start shelter's music
         PausePatten.BGM_Volume = 0.6f;
         bgm.clip = sound.BgmDachi[1];
         bgm.Play();
@@ -220,7 +221,7 @@ public class PlayerTests
             Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, File.ReadAllBytes(png).Take(4));
             var snapshot = Play.Find("Managers").GetComponent<Snapshot>();
             snapshot.format = Snapshot.Format.JPG;
-            snapshot.TakeShot();
+            Scenes.Click("Snapshot");
             Play.Frames(1);
             Assert.Equal(new byte[] { 0xFF, 0xD8 }, File.ReadAllBytes(jpg).Take(2));
         }
@@ -236,9 +237,8 @@ public class PlayerTests
     public void The_test_helpers_tint_red_and_press_the_on_screen_buttons_with_the_keys()
     {
         Play.Scene(1);
-        var tinted = new GameObject("Tinted").AddComponent<SpriteRenderer>();
-        var test = tinted.gameObject.AddComponent<Test>();
-        test.M = new Material();
+        var test = Play.Find("Test").GetComponent<Test>();
+        var tinted = test.GetComponent<SpriteRenderer>();
         Animator Button(string name) => Play.Find("Button_" + name).GetComponent<Animator>();
 
         Play.Frames(1, "Space", "LeftArrow");

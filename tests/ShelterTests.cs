@@ -203,12 +203,17 @@ public class ShelterTests : IDisposable
         Play.Scene(1);
         var gate = The<Ad_Manager>("Ad_Manager");
         StandUp();
+        WalkTo(EndlessX);
+        Assert.InRange(Player_Control.PlayerTransform.position.x, -24.1f, GateX); // stopped by the gate
         WalkTo(GateX);
         Assert.Equal(("Gate", true), (Shown("Gate_Sign"), Visible("Gate_Sign")));
         Press("Jump");
         Assert.Equal(("<color=#9AF7FFFF>x </color>5", "Use a key to open the gate."), (Shown("Gate_Keys"), Shown("Gate_Des")));
         Press("Jump");
         Assert.Equal((false, true, 4, 4), (Ad_Manager.Is_Ading, gate.Is_OpenED, gate.Key_Have, Keys));
+        WalkTo(EndlessX);
+        Assert.True(Player_Control.PlayerTransform.position.x < -26, "through the open gate");
+        WalkTo(GateX);
         Press("Jump");
         Assert.Equal("<color=#818181FF>The gate is already open.</color>", Shown("Gate_Des"));
         Press("Jump");
@@ -313,6 +318,9 @@ public class ShelterTests : IDisposable
         Press("Jump");
         Press("Left");
         Press("Left");
+        Press("Jump");
+        WalkTo(GateX);
+        Press("Jump");
         Press("Jump");
         WalkTo(EndlessX);
         Assert.Equal(("Endless Mode : OFF", true), (Shown("Endless_Sign"), Visible("Endless_Sign")));
