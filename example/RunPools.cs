@@ -214,8 +214,8 @@ public static partial class Scenes
         standShoot.ANIME.AddState("Idle");
         standShoot.ANIME.AddState("Enermy_StandShoot_Shoot", "", 0.4f, "Idle");
 
-        // Speed is times deltaTime: 90 walks 1.5 units/s. Both checkers are under its front half, so
-        // at an edge one is off the ground and, once it has turned, both are on again.
+        // Speed is divided by the target frame rate, 60: 90 walks 1.5 units/s. Both checkers are under
+        // its front half, so at an edge one is off the ground and, once it has turned, both are on again.
         var walk = Enermy<Enermy_Walk>(13, 1, 4, 1);
         walk.Speed = 90;
         walk.Turn_CD_Full = 0.5f;

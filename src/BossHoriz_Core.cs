@@ -62,7 +62,7 @@ public class BossHoriz_Core : MonoBehaviour {
 
 	void Make_Damage(int Damage){
 		HP_Part -= Damage;
-		if (HP_Part <= 0) {
+		if (HP_Part <= 0 && !Ded) {
 			HP -= 1;
 			if (HP < 0)
 				Die ();

@@ -47,7 +47,7 @@ public class Boss_Core : MonoBehaviour {
 		}
 		if (invis_Time <= invis_Time_Full)
 			invis_Time += Level_Manager.MinnaNoDeltaTime;
-		if (invis_Time >= invis_Time_Full) {
+		if (invis_Time >= invis_Time_Full && !Ded) {
 			COLLIDER.enabled = true;
 			Light.enabled = true;
 		}
@@ -57,7 +57,7 @@ public class Boss_Core : MonoBehaviour {
 		Boss_HP_Part -= Damage;
 		if (Boss_HP <= 0 && Boss_HP_Part <=0)
 			Die ();
-		if (Boss_HP_Part <= 0) {
+		else if (Boss_HP_Part <= 0) {
 			Boss_HP -= 10;
 			Boss_HP_Part = 20;
 			ANIME.SetTrigger ("Hurt");

@@ -70,13 +70,13 @@ public class Enermy_AttackDodge : EnermyExtend {
 		if(Speed_Times < 3)Speed_Times += 0.75f;
 		switch (Dir) {
 		case 0:
-			Velocity.x = Mathf.Sign (My_Transform.position.x - Level_Manager.MinnaNoPlayerPosition.x) * Speed * 0.8f * Time.deltaTime;
+			Velocity.x = Mathf.Sign (My_Transform.position.x - Level_Manager.MinnaNoPlayerPosition.x) * Speed * 0.8f / Application.targetFrameRate;
 			break;
 		case 1:
-			Velocity.y = Mathf.Sign (My_Transform.position.y - Level_Manager.MinnaNoPlayerPosition.y) * Speed * 0.8f * Time.deltaTime;
+			Velocity.y = Mathf.Sign (My_Transform.position.y - Level_Manager.MinnaNoPlayerPosition.y) * Speed * 0.8f / Application.targetFrameRate;
 			break;
 		case 2:
-			Velocity.x = Mathf.Sign (My_Transform.position.x - Level_Manager.MinnaNoPlayerPosition.x) * Speed * 0.8f * Time.deltaTime;
+			Velocity.x = Mathf.Sign (My_Transform.position.x - Level_Manager.MinnaNoPlayerPosition.x) * Speed * 0.8f / Application.targetFrameRate;
 			break;
 		}
 		RIGID.velocity = Velocity;
@@ -92,6 +92,7 @@ public class Enermy_AttackDodge : EnermyExtend {
 		if (EndlessModeManager.Is_EndlessMode)
 			HP += EndlessModeManager.EndlessMode_EnermyBuff;
 		Speed_Times = 1;
+		Velocity = Vector3.zero;
 		Is_Time_2_Dodge = false;
 		Dir = Level_Manager.Level_Direction;
 	}

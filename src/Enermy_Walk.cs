@@ -30,7 +30,7 @@ public class Enermy_Walk : EnermyExtend {
 		Velocity = RIGID.velocity;
 		if(!Is_Land_1 && !Is_Land_2 || Is_Land_1 && Is_Land_2)
 		{
-			Velocity.x = Speed * Time.deltaTime * Mathf.Sign(My_Transform.localScale.x);
+			Velocity.x = Speed / Application.targetFrameRate * Mathf.Sign(My_Transform.localScale.x);
 		}
 		if(Is_Land_1 && !Is_Land_2 || !Is_Land_1 && Is_Land_2 || Mathf.Abs(RIGID.velocity.x) <= 0.3f)
 		{

@@ -32,7 +32,7 @@ public class Level_Collider4Enermy : MonoBehaviour
 		{
 			if(Kill_Gem)
 			{
-				if(!Gem_Bouncing.SkillIng_Charge || !Gem_Bouncing.SkillIng_Suck)
+				if(!Gem_Bouncing.SkillIng_Charge && !Gem_Bouncing.SkillIng_Suck)
                 {
                     target.SendMessage("PUT");
                 }

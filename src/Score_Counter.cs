@@ -279,7 +279,7 @@ public class Score_Counter : MonoBehaviour
             #region FillAmount讀取
             if (Times == 0)     //最後一次時候
             {
-                Score4ThisTIme = Score;
+                Score4ThisTIme = Score - sav.Exp;
             }
             else                //非最後一次
             {
@@ -343,7 +343,10 @@ public class Score_Counter : MonoBehaviour
                     Ratio = Mines_Val / (float)Limit;
                 }
 
-                Shop_Manager.Instance.PlaySE_UIEnter();
+                if (Shop_Manager.Instance != null)
+                {
+                    Shop_Manager.Instance.PlaySE_UIEnter();
+                }
                 Score4ThisTIme -= Mines_Val;
                 TotalScore -= Mines_Val;
                 sav.Exp += Mines_Val;

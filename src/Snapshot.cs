@@ -47,6 +47,7 @@ public class Snapshot : MonoBehaviour {
                 byteArray = screenshot.EncodeToJPG();
                 break;
         }
+        Destroy(screenshot);
 
         // Creates the folder first when it does not exist.
         if (Directory.Exists(path))

@@ -101,12 +101,13 @@ public class Spawn_Enermy : MonoBehaviour {
                     case 1:
                         while (Failed) { //成功したらTrue 失敗したらFalse
                             Enermy_GaCha = LevelEnermy_1[Random.Range(0, LevelEnermy_1.Length)]; //ガチャを回します
+                            Failed = false;
 
                             for (int for_Count = 0; for_Count < TheStrongS_1.Length; for_Count++) { //強敵の一覧で照らし合わせる
                                 if (Enermy_GaCha == TheStrongS_1[for_Count]) { //もし値が該当したら
 
                                     if (Have_Strongs) { // もしもう強敵を引いていたら
-                                        Failed = true; // もう一度ガチャを回す
+                                        Failed = System.Array.Exists(LevelEnermy_1, e => System.Array.IndexOf(TheStrongS_1, e) < 0); // 強敵でない敵が引けるなら もう一度ガチャを回す
                                         break;
                                     }
                                     else {
@@ -123,11 +124,12 @@ public class Spawn_Enermy : MonoBehaviour {
                     case 2:
                         while (Failed) {
                             Enermy_GaCha = LevelEnermy_2[Random.Range(0, LevelEnermy_2.Length)];
+                            Failed = false;
 
                             for (int for_Count = 0; for_Count < TheStrongS_2.Length; for_Count++) {
                                 if (Enermy_GaCha == TheStrongS_2[for_Count]) {
                                     if (Have_Strongs) {
-                                        Failed = true;
+                                        Failed = System.Array.Exists(LevelEnermy_2, e => System.Array.IndexOf(TheStrongS_2, e) < 0);
                                         break;
                                     }
                                     else {
@@ -145,11 +147,12 @@ public class Spawn_Enermy : MonoBehaviour {
                     case 3:
                         while (Failed) { 
                             Enermy_GaCha = LevelEnermy_3[Random.Range(0, LevelEnermy_3.Length)];
+                            Failed = false;
 
                             for (int for_Count = 0; for_Count < TheStrongS_3.Length; for_Count++) {
                                 if (Enermy_GaCha == TheStrongS_3[for_Count]) {
                                     if (Have_Strongs) {
-                                        Failed = true;
+                                        Failed = System.Array.Exists(LevelEnermy_3, e => System.Array.IndexOf(TheStrongS_3, e) < 0);
                                         break;
                                     }
                                     else {
@@ -167,11 +170,12 @@ public class Spawn_Enermy : MonoBehaviour {
                     case 4:
                         while (Failed) {
                             Enermy_GaCha = LevelEnermy_4[Random.Range(0, LevelEnermy_4.Length)];
+                            Failed = false;
 
                             for (int for_Count = 0; for_Count < TheStrongS_4.Length; for_Count++) {
                                 if (Enermy_GaCha == TheStrongS_4[for_Count]) {
                                     if (Have_Strongs) {
-                                        Failed = true;
+                                        Failed = System.Array.Exists(LevelEnermy_4, e => System.Array.IndexOf(TheStrongS_4, e) < 0);
                                         break;
                                     }
                                     else {
@@ -189,11 +193,12 @@ public class Spawn_Enermy : MonoBehaviour {
                     case 10:
                         while (Failed) {
                             Enermy_GaCha = LevelEnermy_10[Random.Range(0, LevelEnermy_10.Length)];
+                            Failed = false;
 
                             for (int for_Count = 0; for_Count < TheStrongS_10.Length; for_Count++) {
                                 if (Enermy_GaCha == TheStrongS_10[for_Count]) {
                                     if (Have_Strongs) {
-                                        Failed = true;
+                                        Failed = System.Array.Exists(LevelEnermy_10, e => System.Array.IndexOf(TheStrongS_10, e) < 0);
                                         break;
                                     }
                                     else {

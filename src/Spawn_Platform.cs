@@ -29,7 +29,6 @@ public class Spawn_Platform : MonoBehaviour
     void Awake()
     {
         My_Transform = transform;
-        StartCoroutine("Die");
     }
 
     void Update()
@@ -105,6 +104,7 @@ public class Spawn_Platform : MonoBehaviour
 
     void OnEnable()
     {
+        StartCoroutine("Die");
         Draw();
     }
 

@@ -24,7 +24,6 @@ public class Spawn_Platform_R : MonoBehaviour {
         Run_Once = false;
         My_Transform = transform;
         Spawn_Point = Spawn_Point.transform;
-        StartCoroutine("Die");
     }
 
     void Update() {
@@ -36,7 +35,7 @@ public class Spawn_Platform_R : MonoBehaviour {
             Distance = Level_Manager.MinnaNoPlayerPosition.x - My_Transform.position.x;
         }
         else if (Level_Manager.Level_Direction == 2) {
-           Distance = My_Transform.position.y - Level_Manager.MinnaNoPlayerPosition.y;
+           Distance = Level_Manager.MinnaNoPlayerPosition.y - My_Transform.position.y;
         }
 
 
@@ -80,6 +79,7 @@ public class Spawn_Platform_R : MonoBehaviour {
     }
 
     void OnEnable() {
+        StartCoroutine("Die");
         Draw();
     }
 

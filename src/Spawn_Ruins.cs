@@ -31,7 +31,6 @@ public class Spawn_Ruins : MonoBehaviour
     {
         Run_Once = false;
         My_Transform = transform;
-        StartCoroutine("Die");
     }
 
     void Update()
@@ -92,6 +91,7 @@ public class Spawn_Ruins : MonoBehaviour
 
     void OnEnable()
     {
+        StartCoroutine("Die");
         Draw();
     }
 

@@ -30,7 +30,6 @@ public class Spawn_Ruins_R : MonoBehaviour
         Run_Once = false;
         My_Transform = transform;
         Spawn_Point = Spawn_Point.transform;
-        StartCoroutine("Die");
     }
     
     void Update()
@@ -78,6 +77,7 @@ public class Spawn_Ruins_R : MonoBehaviour
 
     void OnEnable()
     {
+        StartCoroutine("Die");
         Draw();
     }
 

@@ -50,7 +50,6 @@ public class Spawn_Wall : MonoBehaviour
     {
         My_Transform = transform;
         UI_Button = GameObject.Find("Canvas").GetComponent<Animator>();
-        Draw();
 
 
         if (!Hajime)

@@ -249,6 +249,15 @@ public class FightTests
 
         Play.Frames(90);
         Assert.False(ball.gameObject.activeSelf);
+
+        // The walker is as fast at 30 frames a second as at 60.
+        var walker = enemies[13].GetComponent<Enermy_Walk>();
+        walker.transform.position = new Vector3(-14, 26.5f, 0);
+        Host.Frame(1 / 60f);
+        float at60 = Mathf.Abs(walker.RIGID.velocity.x);
+        Host.Frame(1 / 30f);
+        Assert.Equal(1.5f, at60, 2);
+        Assert.Equal(1.5f, Mathf.Abs(walker.RIGID.velocity.x), 2);
         Play.NoErrors();
     }
 

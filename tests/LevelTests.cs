@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Xml;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -104,7 +105,10 @@ public class LevelTests
     public void The_shaft_comes_from_pooled_segments_ahead_that_go_back_behind_each_counted_and_a_full_stage_turns_into_1_2()
     {
         IntoTheShaft();
-        Drive(60);
+        int first = Level_Manager.Level_Progress;
+        Drive(20);
+        Assert.Equal(first + 2, Level_Manager.Level_Progress);
+        Drive(40);
         var pooled = Segments();
         var doors = All<Level_EnterShelter>().ToList();
         int counted = Level_Manager.Level_Progress;
@@ -123,6 +127,21 @@ public class LevelTests
         var kinds = new[] { "Simple", "Walk", "BouncLR", "ChargeY", "StandShoot" };
         Assert.NotEmpty(All<EnermyExtend>());
         Assert.All(All<EnermyExtend>(), e => Assert.Contains(Kind(e), kinds));
+
+        // A platform piece out of its pool again goes back once left far to the side.
+        Player_Status.Player_HP_Max = Player_Status.Player_HP = 99;
+        var at = Player_Control.PlayerTransform.position;
+        ComponentGetter.Pool_Platform.PutBack(All<Spawn_Platform>()[0].gameObject);
+        ComponentGetter.Pool_Platform.GetOne(at, Quaternion.identity, Vector3.one);
+        var again = All<Spawn_Platform>().Single(p => p.transform.position == at);
+        again.transform.position = at + new Vector3(100, 0, 0);
+        for (int i = 0; i < 130; i++)
+        {
+            Player_Control.PlayerTransform.position = at;
+            Player_Control.RIGID.velocity = Vector2.zero;
+            Play.Frames(1);
+        }
+        Assert.False(again.gameObject.activeSelf);
 
         Level_Manager.Level_Progress = 24;
         Drive(100, () => Level_Manager.Level_Direction == 1);
@@ -251,7 +270,9 @@ public class LevelTests
         core.Boss_HP_Part = 1;
         SpinUnder(core, 1);
         Assert.Equal((true, "Die", 20), (core.Ded, boss.ANIME.CurrentState, All<Gem_Bouncing>().Length));
-        Host.Frames(60, 0.25f);
+        Host.Frames(8, 0.25f);
+        Assert.Equal((0, false), (core.Boss_HP, core.COLLIDER.enabled));
+        Host.Frames(52, 0.25f);
         Assert.Equal(2, SceneManager.GetActiveScene().buildIndex);
         Assert.NotNull(Play.Find("End_Anime"));
         Play.NoErrors();
@@ -298,6 +319,9 @@ public class LevelTests
         core.HP_Part = 1;
         SpinUnder(core, 0);
         Assert.True(core.Ded);
+        Play.Frames(30);
+        SpinUnder(core, 0);
+        Assert.Equal(-1, core.HP);
         for (int i = 0; i < 80 && boss; i++)
             Host.Frame(1 / 20f);
         Assert.False(boss);
@@ -388,6 +412,16 @@ public class LevelTests
                 strongGroups += strong;
             }
             Assert.True(strongGroups > 0, "level " + level);
+        }
+
+        // A table with no strong enemy, or with only strong ones, still draws whole groups.
+        Level_Manager.Level = 1;
+        spawner.transform.position = player;
+        foreach (var strong in new[] { new int[0], new[] { 12 } })
+        {
+            spawner.TheStrongS_1 = strong;
+            spawner.LevelEnermy_1 = strong.Length == 0 ? spawner.LevelEnermy_1 : strong;
+            Assert.True(Task.Run(() => { for (int i = 0; i < 20; i++) spawner.Draw(); }).Wait(5000), "strong " + strong.Length);
         }
         Play.NoErrors();
     }
