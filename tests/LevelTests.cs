@@ -417,10 +417,9 @@ public class LevelTests
         // A table with no strong enemy, or with only strong ones, still draws whole groups.
         Level_Manager.Level = 1;
         spawner.transform.position = player;
-        foreach (var strong in new[] { new int[0], new[] { 12 } })
+        foreach (var (all, strong) in new[] { (spawner.LevelEnermy_1, new int[0]), (new[] { 12 }, new[] { 12 }) })
         {
-            spawner.TheStrongS_1 = strong;
-            spawner.LevelEnermy_1 = strong.Length == 0 ? spawner.LevelEnermy_1 : strong;
+            (spawner.LevelEnermy_1, spawner.TheStrongS_1) = (all, strong);
             Assert.True(Task.Run(() => { for (int i = 0; i < 20; i++) spawner.Draw(); }).Wait(5000), "strong " + strong.Length);
         }
         Play.NoErrors();
