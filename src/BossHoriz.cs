@@ -47,7 +47,7 @@ public class BossHoriz : MonoBehaviour {
 		}
 		else if (Tantaccal_Left > 0 && Random.Range (0, Tantaccal_Left) != 0) {
 			Vector3 Pos = new Vector3 (Random.Range (6.5f, 11.5f), Random.Range (2.8f, 3f) * (Random.Range (0, 2) == 0 ? 1 : -1), 0);
-			GameObject Meteorite = Instantiate (Tantaccal, My_Transform.position + Pos, Quaternion.identity) as GameObject;
+			GameObject Meteorite = Instantiate (Tantaccal, My_Transform.position + Pos, Quaternion.identity);
 			if (Meteorite.transform.position.y > My_Transform.position.y)
 				Meteorite.transform.localScale = new Vector3 (Meteorite.transform.localScale.x, Meteorite.transform.localScale.y * -1, 1);
 			Action_Time++;

@@ -17,7 +17,7 @@ public class Ground_Spawn : MonoBehaviour
 			int Rand = Random.Range(0, 15);
 			if(Rand < 4)
 			{
-				GameObject _go = Instantiate(Ground[Rand], Spawn_Ground[i].position, Quaternion.identity) as GameObject;
+				GameObject _go = Instantiate(Ground[Rand], Spawn_Ground[i].position, Quaternion.identity);
 				_go.transform.SetParent(transform);
 				Vector2 Scale = _go.transform.localScale;
 				Scale.x = Scale.x * Mathf.Sign(Spawn_Ground[i].localScale.x);

@@ -19,7 +19,7 @@ public class ObjectPool : MonoBehaviour
         }
         else
         {
-            var obj = Instantiate(Object, position, rotation) as GameObject;
+            var obj = Instantiate(Object, position, rotation);
             obj.transform.position = position;
             obj.transform.rotation = rotation;
             obj.transform.localScale = scale;

@@ -50,10 +50,10 @@ public class ToolBox : MonoBehaviour {
     {
         return new DailyTime()
         {
-            Year = int.Parse(DT.Year.ToString()),
-            Month = int.Parse(DT.Month.ToString()),
-            Day = int.Parse(DT.Day.ToString()),
-            Hour = int.Parse(DT.Hour.ToString())
+            Year = DT.Year,
+            Month = DT.Month,
+            Day = DT.Day,
+            Hour = DT.Hour
         };
     }
 
@@ -76,7 +76,7 @@ public class ToolBox : MonoBehaviour {
         // Sets the shared sprite and text before cloning the template; How_Much 5 shows "+5".
         SR.sprite = Sprites[Plus_What];
         Textt.text = "+" + How_Much;
-        GameObject TBA = Instantiate(Plus_GameObject, Level_Manager.MinnaNoPlayerPosition, Quaternion.identity) as GameObject;
+        GameObject TBA = Instantiate(Plus_GameObject, Level_Manager.MinnaNoPlayerPosition, Quaternion.identity);
         // Inside the start shelter the popup is left unparented.
         if (!UI_Manager.is_InTheStartShelter)
             TBA.transform.SetParent(ComponentGetter.CF.gameObject.transform);

@@ -194,7 +194,7 @@ public class UI_Manager : MonoBehaviour
         // The passive skill leaves the charge bar as it was.
         if (Player_Skill.Select_Skill == 4)        
             return;
-        Now_UI.SkillCharge.fillAmount = (float)ComponentGetter.PC.Skill_Trigger / (float)ComponentGetter.PC.Skill_Trigger_Full;
+        Now_UI.SkillCharge.fillAmount = ComponentGetter.PC.Skill_Trigger / ComponentGetter.PC.Skill_Trigger_Full;
     }
 
     public void HintChange()

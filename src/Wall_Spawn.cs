@@ -22,7 +22,7 @@ public class Wall_Spawn : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
         if (Player.transform.position.y < transform.position.y + 5 && !Run_Once) {
-            GameObject g = Instantiate(Wall, Spawn_Wall.position, Quaternion.identity) as GameObject;
+            GameObject g = Instantiate(Wall, Spawn_Wall.position, Quaternion.identity);
             g.name = "Wall";
             Run_Once = true;
         }
