@@ -315,8 +315,7 @@ public class Player_Control : MonoBehaviour {
     // 跑地板特效
     private void RunDust_Spawn() {
         ComponentGetter.Pool_RunDust.GetOne(Level_Manager.MinnaNoPlayerPosition, Quaternion.identity, PlayerTransform.localScale);
-        var SE = SE_Run[Random.Range(0, SE_Run.Length)];
-        SoundManger.Instance.SE_Play(SE);
+        SoundManger.Instance.SE_Play(SE_Run[Random.Range(0, SE_Run.Length)]);
     }
 
     // 跳起來與落地地板特效
@@ -391,10 +390,9 @@ public class Player_Control : MonoBehaviour {
             Player_Status.Player_HP = Player_Status.Player_HP_Max;
             Player_Status.Player_HPBonus += minus;
             while (Player_Status.Player_HPBonus >= 4) {
-                var fuck = Player_Status.Player_HPBonus - 4;
                 Player_Status.Player_HP += 1;
                 Player_Status.Player_HP_Max += 1;
-                Player_Status.Player_HPBonus = fuck;
+                Player_Status.Player_HPBonus -= 4;
             }
             ComponentGetter.HayUI.HPBonus_Refresh();
         }

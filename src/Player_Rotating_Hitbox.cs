@@ -97,7 +97,7 @@ public class Player_Rotating_Hitbox : MonoBehaviour {
                 if (C.name == "Boss_Core" && C.GetComponent<BossHoriz_Core>() != null && C.GetComponent<BossHoriz_Core>().Is_Closing)
                     return;
 
-                Quaternion Angle = Quaternion.Euler(0, 0, Mathf.Atan2(My_Transform.position.x - C.transform.position.x, My_Transform.position.y - C.transform.position.y) * SlashAngleCount + 5f); ;
+                Quaternion Angle = Quaternion.Euler(0, 0, Mathf.Atan2(My_Transform.position.x - C.transform.position.x, My_Transform.position.y - C.transform.position.y) * SlashAngleCount + 5f);
                 ComponentGetter.Pool_EffectSlash.GetOne(My_Transform.position + (C.transform.position - My_Transform.position).normalized * (Level_Manager.Selled_Item[8] ? 1.2f : 0.55f), Angle, Vector3.one);
                 ComponentGetter.Pool_EffectSlash.GetOne(My_Transform.position + (C.transform.position - My_Transform.position).normalized * (Level_Manager.Selled_Item[8] ? 1.2f : 0.55f), Quaternion.Euler(0, 0, Random.Range(0f, 360f)), new Vector3(0.7f, 0.7f, 1));
 

@@ -301,7 +301,7 @@ public class Player_Skill : MonoBehaviour
                 Rotation = 210;
                 break;
         }
-        GameObject Slash = Instantiate(FlySlash_Hitbox, Level_Manager.MinnaNoPlayerPosition, Quaternion.Euler(new Vector3(0, 0, Rotation)));
+        Instantiate(FlySlash_Hitbox, Level_Manager.MinnaNoPlayerPosition, Quaternion.Euler(new Vector3(0, 0, Rotation)));
     }
 
     private void Skill_LRSlash_Spawn_2()
@@ -321,7 +321,7 @@ public class Player_Skill : MonoBehaviour
                 Rotation = 330;
                 break;
         }
-        GameObject Slash = Instantiate(FlySlash_Hitbox, Level_Manager.MinnaNoPlayerPosition, Quaternion.Euler(new Vector3(0, 0, Rotation)));
+        Instantiate(FlySlash_Hitbox, Level_Manager.MinnaNoPlayerPosition, Quaternion.Euler(new Vector3(0, 0, Rotation)));
     }
     #endregion
 

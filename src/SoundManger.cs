@@ -37,8 +37,7 @@ public class SoundManger : MonoBehaviour
     public void BGM_Change(int Which)
     {
         // Which indexes BgmDachi.
-        IEnumerator traval = ChangeBGM(BgmDachi[Which]);
-        StartCoroutine(traval);
+        StartCoroutine(ChangeBGM(BgmDachi[Which]));
     }
 
     IEnumerator FadeIn()
