@@ -19,7 +19,7 @@ public class Player_Rotating_Hitbox : MonoBehaviour {
 
     private float SlashAngleCount;
     private void Start() {
-        SlashAngleCount = -57.295776f;
+        SlashAngleCount = -180 / Mathf.PI;
         My_Transform = transform;
         if (Is_CropseHit) {
             Draw();
