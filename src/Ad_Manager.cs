@@ -118,8 +118,8 @@ public class Ad_Manager : MonoBehaviour
         Key_Have = PlayerPrefs.GetInt("KeyHave", 5);
         PlayerPrefs.Save();
 
-        string Path = Resources.Load<TextAsset>("Xmls/" + Localization.Language + "/Ads").text;
-        doc.LoadXml(Path);
+        string xmlstring = Resources.Load<TextAsset>("Xmls/" + Localization.Language + "/Ads").text;
+        doc.LoadXml(xmlstring);
         FontManager.Instance.ChangeFont(TextS, MeshS);
         // FontManager swaps fonts on the listed text meshes first, then the gate prompt is filled
         // from the root's Gate node.

@@ -46,8 +46,8 @@ public class EndlessModeManager : MonoBehaviour
             return;
         }
         Ruins.SetActive(false);
-        string Path = Resources.Load<TextAsset>("Xmls/" + Localization.Language + "/Other").text;
-        doc.LoadXml(Path);
+        string xmlstring = Resources.Load<TextAsset>("Xmls/" + Localization.Language + "/Other").text;
+        doc.LoadXml(xmlstring);
         Instance = this;
 
         Is_EndlessMode = (PlayerPrefs.GetInt("Is_EndlessMode") == 1)? true : false;

@@ -37,8 +37,8 @@ public class Kaban_Chan : MonoBehaviour {
         PlayerPrefs.DeleteKey("QuickSave");
 
         //读取表格
-        string I = Resources.Load<TextAsset>("Xmls/" + Localization.Language + "/Shop").text;
-        doc.LoadXml(I);
+        string xmlstring = Resources.Load<TextAsset>("Xmls/" + Localization.Language + "/Shop").text;
+        doc.LoadXml(xmlstring);
 
         if(PlayerPrefs.GetString("MainSave") != string.Empty)
         {
