@@ -13,8 +13,8 @@ public static partial class Scenes
     {
         public string Path;
         Collider2D Target(Animator animator) => animator.transform.Find(Path).GetComponent<Collider2D>();
-        void OnStateEnter(Animator animator, AnimatorStateInfo info) => Target(animator).enabled = true;
-        void OnStateExit(Animator animator, AnimatorStateInfo info) => Target(animator).enabled = false;
+        public override void OnStateEnter(Animator animator, AnimatorStateInfo info, int layerIndex) => Target(animator).enabled = true;
+        public override void OnStateExit(Animator animator, AnimatorStateInfo info, int layerIndex) => Target(animator).enabled = false;
     }
 
     static void RunPlayer()

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class PlayerSM_Rest : StateMachineBehaviour {
-    private void OnStateEnter(Animator ANIME, AnimatorStateInfo info) {
+    public override void OnStateEnter(Animator ANIME, AnimatorStateInfo info, int layerIndex) {
         Player_Control.ABLE = false;
     }
 }

@@ -1,11 +1,11 @@
 using UnityEngine;
 
 public class PlayerSM_Rotating : StateMachineBehaviour {
-    private void OnStateEnter(Animator ANIME, AnimatorStateInfo info) {
+    public override void OnStateEnter(Animator ANIME, AnimatorStateInfo info, int layerIndex) {
         Player_Muteki.Attack_ING = true;
         ComponentGetter.PC.AddRotatingRange();
     }
-    private void OnStateExit(Animator ANIME, AnimatorStateInfo info) {
+    public override void OnStateExit(Animator ANIME, AnimatorStateInfo info, int layerIndex) {
         Player_Control.Attacking = false;
         Player_Muteki.Attack_ING = false;
         if (!Player_Muteki.Flashing) {

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class PlayerSM_ShopIdle : StateMachineBehaviour {
-    private void OnStateEnter(Animator ANIME, AnimatorStateInfo info) {
+    public override void OnStateEnter(Animator ANIME, AnimatorStateInfo info, int layerIndex) {
         if (UI_Manager.is_Start) {
             Player_Control.ABLE = true;
         }

@@ -3,7 +3,7 @@ using UnityEngine;
 public class PlayerSM_Skill : StateMachineBehaviour {
     public bool Is_Attacking;
     public bool Is_End;
-    private void OnStateEnter(Animator ANIME, AnimatorStateInfo info) {
+    public override void OnStateEnter(Animator ANIME, AnimatorStateInfo info, int layerIndex) {
         Player_Control.ABLE_Attack = false;
         Player_Muteki.Muteki_ING = true;
         if (Is_Attacking) {
@@ -13,7 +13,7 @@ public class PlayerSM_Skill : StateMachineBehaviour {
             Player_Muteki.Instance.MutekiTrigger(false);
         }
     }
-    private void OnStateExit(Animator ANIME, AnimatorStateInfo info) {
+    public override void OnStateExit(Animator ANIME, AnimatorStateInfo info, int layerIndex) {
         Player_Control.ABLE_Attack = true;
         Player_Muteki.Attack_ING = false;
         if (!Is_End) {

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class PlayerSM_StandUp : StateMachineBehaviour {
-    private void OnStateExit(Animator ANIME, AnimatorStateInfo info) {
+    public override void OnStateExit(Animator ANIME, AnimatorStateInfo info, int layerIndex) {
         Player_Control.ABLE = true;
     }
 }

@@ -5,13 +5,16 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
     public class ScriptableObject : Object { }
 
-    public class StateMachineBehaviour : ScriptableObject { }
+    public class StateMachineBehaviour : ScriptableObject
+    {
+        public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+        public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+    }
 
     public class AnimatorState
     {
@@ -96,21 +99,23 @@ namespace UnityEngine
         void Enter(AnimatorState s, float time)
         {
             var old = m_Current;
-            if (old != null) Notify(old, "OnStateExit");
+            if (old != null) Notify(old, false);
             m_Current = s;
             m_Time = time;
-            Notify(s, "OnStateEnter");
+            Notify(s, true);
         }
 
-        void Notify(AnimatorState s, string method)
+        void Notify(AnimatorState s, bool enter)
         {
             var info = GetCurrentAnimatorStateInfo(0);
             foreach (var b in s.Behaviours)
             {
-                var m = b.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                    .FirstOrDefault(x => x.Name == method && x.GetParameters().Length >= 2);
-                try { m?.Invoke(b, m.GetParameters().Length == 2 ? new object[] { this, info } : new object[] { this, info, 0 }); }
-                catch (TargetInvocationException ex) { Host.Fail(ex.InnerException); }
+                try
+                {
+                    if (enter) b.OnStateEnter(this, info, 0);
+                    else b.OnStateExit(this, info, 0);
+                }
+                catch (Exception ex) { Host.Fail(ex); }
             }
         }
 
