@@ -115,8 +115,6 @@ public class Spawn_Enermy : MonoBehaviour {
                                         Failed = false;
                                         break; //成功としてガチャを止める
                                     }
-                                }else if(for_Count >= TheStrongS_1.Length - 1) { // もし該当しなかったら & for文回しきったら
-                                    Failed = false;
                                 }
                             }
                         }
@@ -138,9 +136,6 @@ public class Spawn_Enermy : MonoBehaviour {
                                         break;
                                     }
                                 }
-                                else if (for_Count >= TheStrongS_2.Length - 1) {
-                                    Failed = false;
-                                }
                             }
                         }
                         break;
@@ -160,9 +155,6 @@ public class Spawn_Enermy : MonoBehaviour {
                                         Failed = false;
                                         break;
                                     }
-                                }
-                                else if (for_Count >= TheStrongS_3.Length - 1) {
-                                    Failed = false;
                                 }
                             }
                         }
@@ -184,9 +176,6 @@ public class Spawn_Enermy : MonoBehaviour {
                                         break;
                                     }
                                 }
-                                else if (for_Count >= TheStrongS_4.Length - 1) {
-                                    Failed = false;
-                                }
                             }
                         }
                         break;
@@ -206,9 +195,6 @@ public class Spawn_Enermy : MonoBehaviour {
                                         Failed = false;
                                         break;
                                     }
-                                }
-                                else if (for_Count >= TheStrongS_10.Length - 1) {
-                                    Failed = false;
                                 }
                             }
                         }
